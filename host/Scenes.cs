@@ -40,9 +40,11 @@ public static class Scenes
         var enemyBullet = Template("EnemyBullet", 0.3f);
         enemyBullet.AddComponent<Projectile>();
         var enemy = Template("Enemy", 1);
+        enemy.AddComponent<AudioSource>();
         Set(enemy.AddComponent<Enemy>(), "speed", -2f, "fireBulletLimit", 2f, "bullet", enemyBullet, "alive", new Sprite("enemy"), "ghost", new Sprite("enemyGhost"), "soundManager", sound);
         var boss = Template("Boss", 3);
         boss.GetComponent<SpriteRenderer>().sprite = new Sprite("boss");
+        boss.AddComponent<AudioSource>();
         Set(boss.AddComponent<Boss>(), "speed", -2f, "fireBulletLimit", 1.5f, "bullet", enemyBullet, "soundManager", sound);
 
         var player = Add("Player", x: -5, y: -2, tag: "Player");
