@@ -77,7 +77,7 @@ public static class Scenes
             }
             layers.Add(Set(layer.AddComponent<Parallax>(), "parallaxPieces", pieces, "parallaxSpeed", speed));
         }
-        Set(manager.AddComponent<GameManager>(), "listOfBackgroundPieces", layers, "wallOfDeath", wall, "player", player);
+        var gameManager = Set(manager.AddComponent<GameManager>(), "listOfBackgroundPieces", layers, "wallOfDeath", wall, "player", player);
         Set(manager.AddComponent<EnemyController>(), "enemyPrefab", enemy, "bossPrefab", boss, "player", player);
 
         var postProcess = Add("PostProcess");
@@ -99,6 +99,11 @@ public static class Scenes
             "fullHeartSprite", fullHeart, "extraHealthUI", extraHealth, "extraHealthNumText", extraHealthNum,
             "leftInstruction", Text("LeftInstruction", canvas.transform, "<- Dodge the ghosts back to the beginning").gameObject,
             "rightInstruction", Text("RightInstruction", canvas.transform, "Shoot your way to the boss ->").gameObject);
+
+        var card = Add("Card", canvas.transform);
+        var cardImage = card.AddComponent<Image>();
+        cardImage.sprite = new Sprite("card");
+        card.AddComponent<Button>().onClick.AddListener(Set(card.AddComponent<Card>(), "gameManager", gameManager, "cardImage", cardImage).Reincarnate);
     }
 
     static void GameResult()
