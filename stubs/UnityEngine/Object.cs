@@ -11,8 +11,8 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        // A destroyed object equals null
-        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        // A destroyed object, or a component of one, equals null
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed || o is Component c && c.gameObject.destroyed;
 
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
 
