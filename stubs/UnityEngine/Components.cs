@@ -68,8 +68,6 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) => parameters[name] = value;
 
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var value) && (bool)value;
-
         public int GetInteger(string name) => parameters.TryGetValue(name, out var value) ? (int)value : 0;
     }
 

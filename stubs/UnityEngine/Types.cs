@@ -128,7 +128,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None, Locked }
+    public enum CursorLockMode { None }
 
     public static class Cursor
     {
