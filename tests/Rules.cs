@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules and branches the jobs rest on
+// The rules and branches the gameplay rests on
 public class Rules : GameTest
 {
     [Fact]

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md
-public class Jobs : GameTest
+// One test for each thing the game does
+public class Gameplay : GameTest
 {
     [Fact]
-    public void J1_TitlePlaysItsMusicFromTheCanvasClips()
+    public void TitlePlaysItsMusicFromTheCanvasClips()
     {
         Load("Title");
 
@@ -15,7 +15,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J2_ButtonsLoadTheirScenesWithTheDecisionSound()
+    public void ButtonsLoadTheirScenesWithTheDecisionSound()
     {
         Load("Title");
         foreach (var button in new[] { "HowToPlay", "Title", "Start", "Restart" })
@@ -39,7 +39,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J3_WasdMovesInsideTheViewAndTheGhostMovesByTheAxes()
+    public void WasdMovesInsideTheViewAndTheGhostMovesByTheAxes()
     {
         StartGame();
         Run(60, KeyCode.D);
@@ -57,7 +57,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J4_TheLeftButtonFiresOneBulletRightForOneHp()
+    public void TheLeftButtonFiresOneBulletRightForOneHp()
     {
         StartGame(60);
         Shoot();
@@ -70,7 +70,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J5_EnemiesWalkInFromTheRightEdgeOneASecond()
+    public void EnemiesWalkInFromTheRightEdgeOneASecond()
     {
         StartGame(125);
 
@@ -92,7 +92,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J6_TwoHitsKillAndTwoKillsInARowHeal()
+    public void TwoHitsKillAndTwoKillsInARowHeal()
     {
         StartGame(125);
         var enemies = All("Enemy(Clone)");
@@ -110,7 +110,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J7_LayersScrollThenTheBossComesAndTheWallPushesIn()
+    public void LayersScrollThenTheBossComesAndTheWallPushesIn()
     {
         StartGame();
         var sky = All("SkyPiece").Select(p => p.transform.position.x).ToArray();
@@ -134,7 +134,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J8_KillingTheBossWinsWithTheHpLeftAsScore()
+    public void KillingTheBossWinsWithTheHpLeftAsScore()
     {
         ToBoss();
         Engine.Run(200);
@@ -149,7 +149,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J9_DeathAtTheBossMakesAGhostThatDodgesTheGhostsOfItsKills()
+    public void DeathAtTheBossMakesAGhostThatDodgesTheGhostsOfItsKills()
     {
         StartGame(62);
         Assert.Single(All("Enemy(Clone)"));
@@ -179,7 +179,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J10_TheCardReincarnatesTheGhostBackAtTheBeginning()
+    public void TheCardReincarnatesTheGhostBackAtTheBeginning()
     {
         ToGhost();
         Engine.Click("Card");
@@ -201,7 +201,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J11_BackAtTheBeginningWithNoHpLoses()
+    public void BackAtTheBeginningWithNoHpLoses()
     {
         ToGhost();
         Player.CurrentHp = 0;
@@ -215,7 +215,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void J12_HeartsShowTheHpWithExtraHeartsThenACounter()
+    public void HeartsShowTheHpWithExtraHeartsThenACounter()
     {
         StartGame();
         Player.MaxHp = 100;
