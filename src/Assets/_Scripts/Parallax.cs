@@ -30,7 +30,7 @@ public class Parallax : MonoBehaviour
         centerStartPos = parallaxPieces[1].transform.position;
         length = parallaxPieces[1].GetComponent<SpriteRenderer>().size.x;
            
-        // Parallax sprites is only going to work with a 3 piece leftStartkground
+        // Parallax sprites is only going to work with a 3 piece background
         leftStartPos = parallaxPieces[0].transform.position;
         rightStartPos = parallaxPieces[2].transform.position;
 
