@@ -132,8 +132,8 @@ public class UICanvasController : MonoBehaviour {
 
         // show half heart 
         if(numHalf == 1){
-            heartImages[currHealth / 2 + 1 - 1].enabled = true;
-            heartImages[currHealth / 2 + 1 - 1].sprite = halfHeartSprite;
+            heartImages[currHealth / 2].enabled = true;
+            heartImages[currHealth / 2].sprite = halfHeartSprite;
         }
 
         // now, remaining ones are dead hearts
@@ -145,7 +145,7 @@ public class UICanvasController : MonoBehaviour {
             if(extraHealth <= 10){
                 extraHealthUI.SetActive(false);
                 for(int i = 30; i < heartImages.Count; ++i){
-                    heartImages[i].enabled = ((extraHealth > i-30) ? true : false);
+                    heartImages[i].enabled = extraHealth > i-30;
                 }
             }
             else{
